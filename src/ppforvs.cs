@@ -267,7 +267,7 @@ namespace GuduSoft.ppforvs
                 {
 
                     string MyFilePath = GetAssemblyLocalPathFrom(typeof(ppforvs));
-                    MyFilePath = MyFilePath.Substring(0, MyFilePath.LastIndexOf('\\')) + "\\english.dic";
+                    MyFilePath = MyFilePath.Substring(0, MyFilePath.LastIndexOf(Path.DirectorySeparatorChar)) + "\\english.dic";
                     gFmtOpt.DictionaryFile = MyFilePath;
                     gFmtOpt.SaveConfig();
                 }

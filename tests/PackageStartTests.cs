@@ -1,0 +1,29 @@
+using System.ComponentModel.Design;
+using System.IO;
+using System.Linq;
+using gudusoft.gsqlparser;
+using GuduSoft.ppforvs;
+using Xunit;
+
+namespace tests
+{
+    public class PackageStartTests
+    {
+        [Fact]
+        public void StartRegistersCommandsSavesTemplateAndUsesItsVendorAndKeywords()
+        {
+            using (var host = Host.Start("select `a b`, foo from t", o => { o.DbVendor = TDbVendor.dbvmysql; o.mysql_customized_keywords.Text = "foo"; }))
+            {
+                var mcs = (IMenuCommandService)((System.IServiceProvider)host.Package).GetService(typeof(IMenuCommandService));
+                foreach (int id in new[] { 257, 258, 259, 260, 261, 262, 263, 264, 265, 272 })
+                    Assert.NotNull(mcs.FindCommand(new CommandID(Host.CmdSet, id)));
+                Assert.Equal(10, host.Menu.Items.Cast<System.Windows.Forms.ToolStripMenuItem>().Single().DropDownItems.Count);
+                Assert.Contains("layoutTemplates\\default.ini", File.ReadAllText(Host.IniFile));
+                Assert.True(File.Exists(Host.TemplateDir + "\\default.ini"));
+
+                Host.Run(host, 258);
+                Assert.Equal("SELECT `a b`, FOO\nFROM t;", Host.Doc(host));
+            }
+        }
+    }
+}
