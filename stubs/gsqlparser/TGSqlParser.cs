@@ -304,7 +304,7 @@ namespace gudusoft.gsqlparser
                 root.Add(new XElement("statement", new XAttribute("type", st.Kind),
                     Clauses(st).Select(c => new XElement("clause", new XAttribute("type", ClauseName(c)), Join(c)))));
             }
-            XmlText = new XDocument(new XDeclaration("1.0", "utf-8", null), root).ToString();
+            XmlText = root.ToString();
             return errors.Count;
         }
 
@@ -371,12 +371,13 @@ namespace gudusoft.gsqlparser
         {
             int n = Parse();
             string sql = string.Join("\r\n\r\n", SqlStatements.Select(Format));
+            string code = sql.EndsWith(";") ? sql.Substring(0, sql.Length - 1) : sql;
             if (n > 0)
                 sql = SqlText.Text;
             else if (fmt == TOutputFmt.ofmtCs)
-                sql = ToCode(sql, "string sql = ", "+ ", "", ";", s => s.Replace("\\", "\\\\").Replace("\"", "\\\""));
+                sql = ToCode(code, "string sql = ", "+ ", "", ";", s => s.Replace("\\", "\\\\").Replace("\"", "\\\""));
             else if (fmt == TOutputFmt.ofmtVb)
-                sql = ToCode(sql, "Dim sql As String = ", "& ", " _", "", s => s.Replace("\"", "\"\""));
+                sql = ToCode(code, "Dim sql As String = ", "& ", " _", "", s => s.Replace("\"", "\"\""));
             else if (fmt == TOutputFmt.ofmtAst)
                 sql = XmlText;
             else if (fmt == TOutputFmt.ofmtDependsAndObjectInfoInList)
@@ -391,7 +392,8 @@ namespace gudusoft.gsqlparser
         }
 
         /// <summary>One string literal a line, each but the last ending with a blank and the
-        /// continuation mark, the next starting with the concatenation operator.</summary>
+        /// continuation mark, the next starting with the concatenation operator. The SQL's last
+        /// semicolon is left out, as a command's text in code has none.</summary>
         private static string ToCode(string sql, string head, string concat, string more, string end, Func<string, string> escape)
         {
             string[] lines = sql.Split(new[] { "\r\n" }, StringSplitOptions.None);
