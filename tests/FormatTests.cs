@@ -13,12 +13,12 @@ namespace tests
             {
                 var status = new System.Collections.Generic.List<string>();
                 host.Status.TextChanged += (s, e) => status.Add(host.Status.Text);
-                host.Editor.Select(0, 0);
+                host.Select(0, 0);
                 Host.Run(host, 257);
                 Assert.Equal(new[] { "No SQL Selected", "Format sql done!" }, status);
                 Assert.Equal("-- q\nx = select a,b from t where a=1", Host.Doc(host));
 
-                host.Editor.Select(10, host.Editor.TextLength - 10);
+                host.Select(10, host.Document.Length - 10);
                 Host.Run(host, 257);
                 Assert.Equal("-- q\nx = SELECT a, b\n    FROM t\n    WHERE a = 1;", Host.Doc(host));
             }
@@ -58,7 +58,7 @@ namespace tests
                 Assert.True(host.Output.Visible);
                 Assert.Equal("Line 1, column 28: unterminated string\nLine 1, column 8: unbalanced parenthesis (\n", host.Output.Text.Replace("\r\n", "\n"));
 
-                host.Editor.Text = "select 1";
+                host.Document = "select 1";
                 Host.Run(host, 258);
                 Assert.False(host.Output.Visible);
             }
@@ -69,7 +69,7 @@ namespace tests
         {
             using (var host = Host.Start("select \"a\\b\" from t where x='y'"))
             {
-                host.Editor.SelectAll();
+                host.Select(0, host.Document.Length);
                 Host.Run(host, 259);
                 Assert.Equal("string sql = \"SELECT \\\"a\\\\b\\\" \"\n+ \"FROM t \"\n+ \"WHERE x = 'y'\";", Host.Doc(host));
                 Host.Run(host, 261);
@@ -82,7 +82,7 @@ namespace tests
         {
             using (var host = Host.Start("select \"a\" from t where x='y'"))
             {
-                host.Editor.SelectAll();
+                host.Select(0, host.Document.Length);
                 Host.Run(host, 260);
                 Assert.Equal("Dim sql As String = \"SELECT \"\"a\"\" \" _\n& \"FROM t \" _\n& \"WHERE x = 'y'\"", Host.Doc(host));
                 Host.Run(host, 262);

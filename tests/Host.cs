@@ -66,21 +66,34 @@ namespace tests
         /// </summary>
         public static void Run(HostForm host, int id, params Func<Form, Action>[] steps)
         {
-            int next = 0;
+            int next = 0, waited = 0;
+            bool pending = false;
+            string stuck = null;
             var timer = new Timer { Interval = 30 };
             timer.Tick += (s, e) =>
             {
                 Form f = Application.OpenForms.Cast<Form>().LastOrDefault(o => o != host && o.Visible);
-                if (f == null) return;
+                if (f == null || pending) return;
                 if (f.Text == Trial) { f.DialogResult = DialogResult.No; return; }
                 Action act = next < steps.Length ? steps[next](f) : null;
+                if (act == null && ++waited > 200)
+                {
+                    // a dialog that no step is for: closed, and the test fails on it
+                    stuck = f.GetType().Name + ": " + f.Text + " " + f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f);
+                    f.DialogResult = DialogResult.Cancel;
+                }
                 if (act == null) return;
                 next++;
-                act();
+                waited = 0;
+                // run from the message loop, not inside this tick, so the timer goes on ticking
+                // in the modal loops that the action opens
+                pending = true;
+                host.BeginInvoke(new Action(() => { pending = false; act(); }));
             };
             timer.Start();
             try { host.Run(new CommandID(CmdSet, id)); }
             finally { timer.Stop(); }
+            Assert.Null(stuck);
             Assert.Equal(steps.Length, next);
         }
 
@@ -112,7 +125,7 @@ namespace tests
         /// <summary>The document's text with its line breaks as the package writes them.</summary>
         public static string Doc(HostForm host)
         {
-            return host.Editor.Text.Replace("\r\n", "\n");
+            return host.Document.Replace("\r\n", "\n");
         }
     }
 }

@@ -17,7 +17,7 @@ namespace tests
                 var mcs = (IMenuCommandService)((System.IServiceProvider)host.Package).GetService(typeof(IMenuCommandService));
                 foreach (int id in new[] { 257, 258, 259, 260, 261, 262, 263, 264, 265, 272 })
                     Assert.NotNull(mcs.FindCommand(new CommandID(Host.CmdSet, id)));
-                Assert.Equal(10, host.Menu.Items.Cast<System.Windows.Forms.ToolStripMenuItem>().Single().DropDownItems.Count);
+                Assert.Equal(10, host.MenuBar.Items.Cast<System.Windows.Forms.ToolStripMenuItem>().Single().DropDownItems.Count);
                 Assert.Contains("layoutTemplates\\default.ini", File.ReadAllText(Host.IniFile));
                 Assert.True(File.Exists(Host.TemplateDir + "\\default.ini"));
 

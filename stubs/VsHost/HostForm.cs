@@ -18,22 +18,33 @@ namespace VsHost
 {
     public class HostForm : Form
     {
-        public readonly TextBox Editor = new TextBox { Multiline = true, Dock = DockStyle.Fill, ScrollBars = ScrollBars.Both, WordWrap = false, HideSelection = false };
+        private readonly TextBox Editor = new TextBox { Multiline = true, Dock = DockStyle.Fill, ScrollBars = ScrollBars.Both, WordWrap = false, HideSelection = false };
         public readonly TextBox Output = new TextBox { Multiline = true, Dock = DockStyle.Bottom, Height = 120, ReadOnly = true, Visible = false };
         public readonly ToolStripStatusLabel Status = new ToolStripStatusLabel();
-        public readonly MenuStrip Menu = new MenuStrip();
+        public readonly MenuStrip MenuBar = new MenuStrip();
         public readonly ppforvs Package = new ppforvs();
         private readonly List<string> panes = new List<string>();
+
+        /// <summary>
+        /// The document and its selection. The editor box shows them, mapped by line and column, as
+        /// Mono's TextBox counts its offsets its own way on text of several lines.
+        /// </summary>
+        private string document = "";
+        private int selectionStart, selectionLength;
+        private bool viewChanged, showing;
 
         public HostForm(string text)
         {
             Text = "VsHost";
             Size = new System.Drawing.Size(800, 600);
-            Editor.Text = text;
+            Document = text;
+            Editor.TextChanged += (s, e) => viewChanged |= !showing;
+            Editor.MouseUp += (s, e) => viewChanged = true;
+            Editor.KeyUp += (s, e) => viewChanged = true;
             var statusStrip = new StatusStrip();
             statusStrip.Items.Add(Status);
-            Controls.AddRange(new Control[] { Editor, Output, statusStrip, Menu });
-            MainMenuStrip = Menu;
+            Controls.AddRange(new Control[] { Editor, Output, statusStrip, MenuBar });
+            MainMenuStrip = MenuBar;
 
             ((IServiceContainer)Package).AddService(typeof(EnvDTE.DTE), CreateDte());
             typeof(Package).GetMethod("Initialize", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Package, null);
@@ -54,11 +65,53 @@ namespace VsHost
                     int.Parse(((string)idSymbol.Attribute("value")).Substring(2), NumberStyles.HexNumber));
                 sql.DropDownItems.Add((string)button.Descendants(ns + "ButtonText").First(), null, (s, e) => Run(command));
             }
-            Menu.Items.Add(sql);
+            MenuBar.Items.Add(sql);
+        }
+
+        public string Document
+        {
+            get { return document; }
+            set { document = value; Select(0, 0); }
+        }
+
+        public void Select(int start, int length)
+        {
+            selectionStart = start;
+            selectionLength = length;
+            showing = true;
+            Editor.Select(0, 0);
+            Editor.Text = document;
+            int from = ViewIndex(start), to = ViewIndex(start + length);
+            Editor.Select(from, to - from);
+            showing = viewChanged = false;
+        }
+
+        private int ViewIndex(int index)
+        {
+            int lineStart = document.LastIndexOf('\n', Math.Max(0, index - 1)) + 1;
+            if (index == 0) lineStart = 0;
+            return Editor.GetFirstCharIndexFromLine(document.Take(index).Count(c => c == '\n')) + index - lineStart;
+        }
+
+        private int DocumentIndex(int viewIndex)
+        {
+            int line = Editor.GetLineFromCharIndex(viewIndex), lineStart = 0;
+            for (int i = 0; i < line; i++) lineStart = document.IndexOf('\n', lineStart) + 1;
+            return lineStart + viewIndex - Editor.GetFirstCharIndexFromLine(line);
+        }
+
+        /// <summary>What the user typed or selected in the editor box since it last showed the document.</summary>
+        private void ReadView()
+        {
+            if (!viewChanged) return;
+            document = Editor.Text;
+            selectionStart = DocumentIndex(Editor.SelectionStart);
+            selectionLength = DocumentIndex(Editor.SelectionStart + Editor.SelectionLength) - selectionStart;
         }
 
         public void Run(CommandID command)
         {
+            ReadView();
             var mcs = (IMenuCommandService)((IServiceProvider)Package).GetService(typeof(IMenuCommandService));
             mcs.FindCommand(command).Invoke();
         }
@@ -89,27 +142,21 @@ namespace VsHost
 
             // 1-based column of the selection's start on its line
             object topPoint = ComObject.Create(new Members {
-                { "get_DisplayColumn", a => Editor.SelectionStart - Editor.Text.LastIndexOf('\n', Math.Max(0, Editor.SelectionStart - 1)) } },
+                { "get_DisplayColumn", a => selectionStart - (selectionStart == 0 ? 0 : document.LastIndexOf('\n', selectionStart - 1) + 1) + 1 } },
                 typeof(EnvDTE.VirtualPoint));
             object selection = ComObject.Create(new Members {
-                { "get_Text", a => Editor.SelectedText },
-                { "get_IsEmpty", a => Editor.SelectionLength == 0 },
-                { "SelectAll", a => { Editor.SelectAll(); return null; } },
+                { "get_Text", a => document.Substring(selectionStart, selectionLength) },
+                { "get_IsEmpty", a => selectionLength == 0 },
+                { "SelectAll", a => { Select(0, document.Length); return null; } },
                 { "get_TopPoint", a => topPoint },
-                { "Delete", a => Editor.SelectedText = "" },
-                { "Insert", a =>
-                    {
-                        int at = Editor.SelectionStart;
-                        Editor.SelectedText = (string)a[0];
-                        Editor.Select(at, ((string)a[0]).Length);
-                        return null;
-                    } } },
+                { "Delete", a => { document = document.Remove(selectionStart, selectionLength); Select(selectionStart, 0); return null; } },
+                { "Insert", a => { document = document.Insert(selectionStart, (string)a[0]); Select(selectionStart, ((string)a[0]).Length); return null; } } },
                 typeof(EnvDTE.TextSelection));
             object textDocument = ComObject.Create(new Members { { "get_Selection", a => selection } }, typeof(EnvDTE.TextDocument));
-            object document = ComObject.Create(new Members { { "Object", a => (string)a[0] == "TextDocument" ? textDocument : null } },
+            object activeDocument = ComObject.Create(new Members { { "Object", a => (string)a[0] == "TextDocument" ? textDocument : null } },
                 typeof(EnvDTE.Document));
             return ComObject.Create(new Members {
-                { "get_ActiveDocument", a => document },
+                { "get_ActiveDocument", a => activeDocument },
                 { "get_StatusBar", a => statusBar },
                 { "get_ToolWindows", a => toolWindows } },
                 typeof(EnvDTE.DTE), typeof(EnvDTE80.DTE2));

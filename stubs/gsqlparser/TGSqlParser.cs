@@ -96,10 +96,10 @@ namespace gudusoft.gsqlparser
         /// unqualified, the statement's only table. Null where there is none.</summary>
         public TTableRef TableOf(TObjectName column)
         {
-            TSourceToken q = column.BeforeLast;
+            TSourceToken q = column.BeforeLast, schema = column.Parts.Count > 2 ? column.Parts[column.Parts.Count - 3] : null;
             if (q == null) return Tables.Count == 1 ? Tables[0] : null;
             return Tables.FirstOrDefault(t => t.Alias != null && t.Alias.NameIs(q.Name))
-                ?? Tables.FirstOrDefault(t => t.Last.NameIs(q.Name));
+                ?? Tables.FirstOrDefault(t => t.Last.NameIs(q.Name) && (schema == null || (t.BeforeLast != null && t.BeforeLast.NameIs(schema.Name))));
         }
 
         static readonly string[] tableKeywords = { "FROM", "JOIN", "UPDATE", "INTO", "TABLE" };
@@ -119,8 +119,7 @@ namespace gudusoft.gsqlparser
                 }
                 if (!t.IsName)
                 {
-                    if (!t.Is(",") || !inFromList) expectTable = false;
-                    if (!t.Is(",")) inFromList = false;
+                    expectTable = inFromList = inFromList && t.Is(",");
                     continue;
                 }
                 var name = expectTable ? new TTableRef() : new TObjectName();
