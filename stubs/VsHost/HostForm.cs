@@ -95,9 +95,13 @@ namespace VsHost
 
         private int DocumentIndex(int viewIndex)
         {
-            int line = Editor.GetLineFromCharIndex(viewIndex), lineStart = 0;
-            for (int i = 0; i < line; i++) lineStart = document.IndexOf('\n', lineStart) + 1;
-            return lineStart + viewIndex - Editor.GetFirstCharIndexFromLine(line);
+            int line = 0, lineStart = 0;
+            while (line + 1 < Editor.Lines.Length && Editor.GetFirstCharIndexFromLine(line + 1) <= viewIndex)
+            {
+                line++;
+                lineStart = document.IndexOf('\n', lineStart) + 1;
+            }
+            return Math.Min(document.Length, lineStart + viewIndex - Editor.GetFirstCharIndexFromLine(line));
         }
 
         /// <summary>What the user typed or selected in the editor box since it last showed the document.</summary>
@@ -106,7 +110,7 @@ namespace VsHost
             if (!viewChanged) return;
             document = Editor.Text;
             selectionStart = DocumentIndex(Editor.SelectionStart);
-            selectionLength = DocumentIndex(Editor.SelectionStart + Editor.SelectionLength) - selectionStart;
+            selectionLength = Math.Min(Editor.SelectedText.Length, document.Length - selectionStart);
         }
 
         public void Run(CommandID command)
