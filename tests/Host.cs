@@ -15,7 +15,8 @@ using Xunit;
 namespace tests
 {
     /// <summary>
-    /// Starts the package in the stand-in host with its settings and key file in a temporary folder,
+    /// Starts the package in the stand-in host with its settings in a temporary folder (and its key file
+    /// in the HOME that tests.runsettings sets),
     /// and runs its commands, working the dialogs they open from a timer.
     /// </summary>
     public static class Host
@@ -32,23 +33,19 @@ namespace tests
         {
             Directory.CreateDirectory(Dir);
             Environment.SetEnvironmentVariable("appdata", Dir);
-            Environment.SetEnvironmentVariable("HOME", Dir);
+            Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.Personal));
             TemplateDir = (string)typeof(ppforvs).GetField("thisapptemplatedir").GetValue(null);
             IniFile = (string)typeof(ppforvs).GetField("thisappinifile").GetValue(null);
         }
 
         public static string LicenceFile { get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), "sqlppforvs_lic.txt"); } }
 
-        /// <summary>A new start, with default.ini holding the options that configure sets.</summary>
+        /// <summary>A first start: no settings saved, the options in memory as configure sets them.</summary>
         public static HostForm Start(string text, Action<TFmtOpt> configure = null)
         {
-            string template = TemplateDir + "\\default.ini";
             if (Directory.Exists(Dir + "\\examplesoft")) Directory.Delete(Dir + "\\examplesoft", true);
-            Directory.CreateDirectory(TemplateDir);
-            var opt = new TFmtOpt { ConfigFile = template };
-            configure?.Invoke(opt);
-            opt.SaveConfig();
-            new MyIniManager(IniFile).setTemplateFile(template);
+            lzbasetype.gFmtOpt = new TFmtOpt();
+            configure?.Invoke(lzbasetype.gFmtOpt);
             return Restart(text);
         }
 

@@ -2,7 +2,7 @@ using System.ComponentModel.Design;
 using System.IO;
 using System.Linq;
 using gudusoft.gsqlparser;
-using GuduSoft.ppforvs;
+using gudusoft.gsqlparser.Units;
 using Xunit;
 
 namespace tests
@@ -12,7 +12,7 @@ namespace tests
         [Fact]
         public void StartRegistersCommandsSavesTemplateAndUsesItsVendorAndKeywords()
         {
-            using (var host = Host.Start("select `a b`, foo from t", o => { o.DbVendor = TDbVendor.dbvmysql; o.mysql_customized_keywords.Text = "foo"; }))
+            using (var host = Host.Start(""))
             {
                 var mcs = (IMenuCommandService)((System.IServiceProvider)host.Package).GetService(typeof(IMenuCommandService));
                 foreach (int id in new[] { 257, 258, 259, 260, 261, 262, 263, 264, 265, 272 })
@@ -20,7 +20,14 @@ namespace tests
                 Assert.Equal(10, host.MenuBar.Items.Cast<System.Windows.Forms.ToolStripMenuItem>().Single().DropDownItems.Count);
                 Assert.Contains("layoutTemplates\\default.ini", File.ReadAllText(Host.IniFile));
                 Assert.True(File.Exists(Host.TemplateDir + "\\default.ini"));
+            }
 
+            var saved = new TFmtOpt { ConfigFile = Host.TemplateDir + "\\default.ini", DbVendor = TDbVendor.dbvmysql };
+            saved.mysql_customized_keywords.Text = "foo";
+            saved.SaveConfig();
+            lzbasetype.gFmtOpt = new TFmtOpt();
+            using (var host = Host.Restart("select `a b`, foo from t"))
+            {
                 Host.Run(host, 258);
                 Assert.Equal("SELECT `a b`, FOO\nFROM t;", Host.Doc(host));
             }
