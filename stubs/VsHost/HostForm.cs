@@ -86,11 +86,14 @@ namespace VsHost
             showing = viewChanged = false;
         }
 
+        private int LineStart(int index)
+        {
+            return index == 0 ? 0 : document.LastIndexOf('\n', index - 1) + 1;
+        }
+
         private int ViewIndex(int index)
         {
-            int lineStart = document.LastIndexOf('\n', Math.Max(0, index - 1)) + 1;
-            if (index == 0) lineStart = 0;
-            return Editor.GetFirstCharIndexFromLine(document.Take(index).Count(c => c == '\n')) + index - lineStart;
+            return Editor.GetFirstCharIndexFromLine(document.Take(index).Count(c => c == '\n')) + index - LineStart(index);
         }
 
         private int DocumentIndex(int viewIndex)
@@ -146,7 +149,7 @@ namespace VsHost
 
             // 1-based column of the selection's start on its line
             object topPoint = ComObject.Create(new Members {
-                { "get_DisplayColumn", a => selectionStart - (selectionStart == 0 ? 0 : document.LastIndexOf('\n', selectionStart - 1) + 1) + 1 } },
+                { "get_DisplayColumn", a => selectionStart - LineStart(selectionStart) + 1 } },
                 typeof(EnvDTE.VirtualPoint));
             object selection = ComObject.Create(new Members {
                 { "get_Text", a => document.Substring(selectionStart, selectionLength) },

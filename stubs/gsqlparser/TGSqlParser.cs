@@ -123,6 +123,7 @@ namespace gudusoft.gsqlparser
                     continue;
                 }
                 var name = expectTable ? new TTableRef() : new TObjectName();
+                TSourceToken before = i > 0 ? toks[i - 1] : null;
                 name.Parts.Add(t);
                 while (i + 2 < toks.Count && toks[i + 1].Is(".") && toks[i + 2].IsName)
                 {
@@ -130,7 +131,6 @@ namespace gudusoft.gsqlparser
                     i += 2;
                 }
                 TSourceToken next = i + 1 < toks.Count ? toks[i + 1] : null;
-                TSourceToken before = i - 2 * (name.Parts.Count - 1) > 0 ? toks[i - 2 * (name.Parts.Count - 1) - 1] : null;
                 if (expectTable)
                 {
                     var table = (TTableRef)name;
