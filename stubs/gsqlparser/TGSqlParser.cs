@@ -200,7 +200,7 @@ namespace gudusoft.gsqlparser
                 || customized_keywords.Has(word)) && !customized_nonkeywords.Has(word);
         }
 
-        public List<TSourceToken> Tokenize(string s)
+        private List<TSourceToken> Tokenize(string s)
         {
             var list = new List<TSourceToken>();
             bool brackets = vendor == TDbVendor.dbvmssql || vendor == TDbVendor.dbvaccess || vendor == TDbVendor.dbvmdx;
