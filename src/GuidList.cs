@@ -10,6 +10,6 @@ namespace GuduSoft.ppforvs
         /// The string and Guid forms of the command set id must always hold the same value.
         /// </summary>
         public const string guidPackageCmdSetppforvsString = "2089346b-eb20-4548-9b5f-45c00567d2a8";
-        public static readonly Guid guidPackageCmdSetppforvs = new Guid("2089346b-eb20-4548-9b5f-45c00567d2a8");
+        public static readonly Guid guidPackageCmdSetppforvs = new Guid(guidPackageCmdSetppforvsString);
     };
 }

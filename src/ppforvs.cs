@@ -29,8 +29,8 @@ namespace GuduSoft.ppforvs
     [PackageRegistration(UseManagedResourcesOnly = true)]
     [InstalledProductRegistration("#110", "#112", "1.0", IconResourceID = 400)]
     [ProvideMenuResource("Menus.ctmenu", 1)]
-    [Guid("31c38606-5432-44da-b868-aef910200572")]
-    [ProvideAutoLoad("{ADFC4E64-0397-11D1-9F4E-00A0C911004F}")]
+    [Guid(GuidList.guidPkgppforvs)]
+    [ProvideAutoLoad(UIContextGuids80.NoSolution)]
     public sealed class ppforvs : Microsoft.VisualStudio.Shell.Package
     {
         /// <summary>

@@ -22,7 +22,7 @@ namespace tests
     public static class Host
     {
         public static readonly string Dir = Path.Combine(Path.GetTempPath(), "ppforvs-tests-" + Guid.NewGuid().ToString("N"));
-        public static readonly Guid CmdSet = new Guid("2089346b-eb20-4548-9b5f-45c00567d2a8");
+        public static readonly Guid CmdSet = GuidList.guidPackageCmdSetppforvs;
         public const string Trial = "Trial Version Message";
 
         /// <summary>ppforvs reads appdata once, in its static fields: these are read through reflection
