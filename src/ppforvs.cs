@@ -313,12 +313,9 @@ namespace GuduSoft.ppforvs
 
         private string GetAssemblyLocalPathFrom(System.Type type)
         {
-            string ret;
             // CodeBase is a file URI. LocalPath turns it into a normal Windows path for the
             // Substring above.
-            Uri uri = new Uri(type.Assembly.CodeBase, UriKind.Absolute);
-            ret = uri.LocalPath;
-            return ret;
+            return new Uri(type.Assembly.CodeBase, UriKind.Absolute).LocalPath;
         }
 
 
@@ -455,7 +452,7 @@ namespace GuduSoft.ppforvs
                     // Delete.
                     if (startCharPos > 1)
                     {
-                        indentsql = indentsql.PadLeft(startCharPos - 1, System.Convert.ToChar(" "));
+                        indentsql = indentsql.PadLeft(startCharPos - 1, ' ');
                         // Only "\r\n" pairs get the indent. Bare "\n" line breaks in the result
                         // are left unpadded.
                         FormattedSqlText = FormattedSqlText.Replace("\r\n", "\r\n" + indentsql);
@@ -693,7 +690,7 @@ namespace GuduSoft.ppforvs
 
                     if (startCharPos > 1)
                     {
-                        indentsql = indentsql.PadLeft(startCharPos - 1, System.Convert.ToChar(" "));
+                        indentsql = indentsql.PadLeft(startCharPos - 1, ' ');
                         FormattedSqlText = FormattedSqlText.Replace("\r\n", "\r\n" + indentsql);
                     }
                     
@@ -814,7 +811,7 @@ namespace GuduSoft.ppforvs
 
                 if (startCharPos > 1)
                 {
-                    indentsql = indentsql.PadLeft(startCharPos - 1, System.Convert.ToChar(" "));
+                    indentsql = indentsql.PadLeft(startCharPos - 1, ' ');
                     FormattedSqlText = FormattedSqlText.Replace("\r\n", "\r\n" + indentsql);
                 }
 
@@ -927,7 +924,7 @@ namespace GuduSoft.ppforvs
 
                 if (startCharPos > 1)
                 {
-                    indentsql = indentsql.PadLeft(startCharPos - 1, System.Convert.ToChar(" "));
+                    indentsql = indentsql.PadLeft(startCharPos - 1, ' ');
                     FormattedSqlText = FormattedSqlText.Replace("\r\n", "\r\n" + indentsql);
                 }
 
