@@ -22,7 +22,6 @@ namespace tests
     public static class Host
     {
         public static readonly string Dir = Path.Combine(Path.GetTempPath(), "ppforvs-tests-" + Guid.NewGuid().ToString("N"));
-        public static readonly Guid CmdSet = GuidList.guidPackageCmdSetppforvs;
         public const string Trial = "Trial Version Message";
 
         /// <summary>ppforvs reads appdata once, in its static fields: these are read through reflection
@@ -76,7 +75,7 @@ namespace tests
                 if (act == null && ++waited > 200)
                 {
                     // a dialog that no step is for: closed, and the test fails on it
-                    stuck = f.GetType().Name + ": " + f.Text + " " + f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f);
+                    stuck = f.GetType().Name + ": " + f.Text + " " + MessageText(f);
                     f.DialogResult = DialogResult.Cancel;
                 }
                 if (act == null) return;
@@ -88,7 +87,7 @@ namespace tests
                 host.BeginInvoke(new Action(() => { pending = false; act(); }));
             };
             timer.Start();
-            try { host.Run(new CommandID(CmdSet, id)); }
+            try { host.Run(new CommandID(GuidList.guidPackageCmdSetppforvs, id)); }
             finally { timer.Stop(); }
             Assert.Null(stuck);
             Assert.Equal(steps.Length, next);
@@ -99,12 +98,18 @@ namespace tests
             return f => f is T ? () => act((T)f) : (Action)null;
         }
 
+        /// <summary>The text of Mono's message box form; null for any other form.</summary>
+        private static string MessageText(Form f)
+        {
+            return (string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(f);
+        }
+
         /// <summary>A message box: its text is handed on, and it is closed.</summary>
         public static Func<Form, Action> OnMessage(Action<string> read)
         {
             return f => f.GetType().Name != "MessageBoxForm" ? null : (Action)(() =>
             {
-                read((string)f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f));
+                read(MessageText(f));
                 f.DialogResult = DialogResult.OK;
             });
         }

@@ -3,6 +3,7 @@ using System.IO;
 using System.Linq;
 using gudusoft.gsqlparser;
 using gudusoft.gsqlparser.Units;
+using GuduSoft.ppforvs;
 using Xunit;
 
 namespace tests
@@ -16,7 +17,7 @@ namespace tests
             {
                 var mcs = (IMenuCommandService)((System.IServiceProvider)host.Package).GetService(typeof(IMenuCommandService));
                 foreach (int id in new[] { 257, 258, 259, 260, 261, 262, 263, 264, 265, 272 })
-                    Assert.NotNull(mcs.FindCommand(new CommandID(Host.CmdSet, id)));
+                    Assert.NotNull(mcs.FindCommand(new CommandID(GuidList.guidPackageCmdSetppforvs, id)));
                 Assert.Equal(10, host.MenuBar.Items.Cast<System.Windows.Forms.ToolStripMenuItem>().Single().DropDownItems.Count);
                 Assert.Contains("layoutTemplates\\default.ini", File.ReadAllText(Host.IniFile));
                 Assert.True(File.Exists(Host.TemplateDir + "\\default.ini"));

@@ -53,7 +53,7 @@ namespace tests
             lzbasetype.gFmtOpt.DbVendor = TDbVendor.dbvmssql;
             var ro = new renameObject("select * from dbo.emp, hr.emp where hr.emp.id = 1");
             Assert.Equal(2, ro.renameTable("hr.emp", "hr.staff"));
-            Assert.Equal("select * from dbo.emp, hr.staff where hr.emp.id = 1".Replace("hr.emp.id", "hr.staff.id"), ro.getModifiedText());
+            Assert.Equal("select * from dbo.emp, hr.staff where hr.staff.id = 1", ro.getModifiedText());
 
             ro = new renameObject("select * from emp");
             Assert.Equal(0, ro.renameTable("dept", "x"));
